@@ -1,0 +1,82 @@
+using System.IO;
+using System.Text;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+namespace Defiance.SaveSystem
+{
+	public class SaveDataFilePersistentDataPath : SaveDataPack
+	{
+		protected static readonly string LocalApplicationDataPath = Application.persistentDataPath + "/";
+		
+		public override string ParentPath => LocalApplicationDataPath;
+		
+		private Dictionary<string, string> dataCache = new Dictionary<string, string>();
+
+		[ExecuteAlways]
+		private static void SetUpStaticData () { var _ = LocalApplicationDataPath; }
+
+		public SaveDataFilePersistentDataPath(string saveName) : base(saveName)
+		{
+		}
+		
+		public override bool CreatePack()
+		{
+			DLogger.TryCatchHelper(() =>
+				{
+					File.Create(PackPath).Dispose();
+				}, 
+				() => $"creating a save file at {PackPath}",
+				ProcessTag.FileIO);
+			return true;
+		}
+		
+		public override void DeletePack() => File.Delete(PackPath);
+		
+		protected override bool ReplacePackSimple(SaveDataPack to)
+		{
+			//here, the save path is replaced with the new save path, first by deleting the original and then moving the folder.
+			if (to.DoesPackExist()) to.DeletePack();
+
+			if (File.Exists(PackPath))
+				File.Move(PackPath, to.PackPath);
+			return true;
+		}
+
+		protected override bool ReplacePackSmart(SaveDataPack to)
+		{
+			if (to.DoesPackExist())
+				to.DeletePack();
+
+			if (File.Exists(PackPath))
+				File.Move(PackPath, to.PackPath);
+
+			return true;
+		}
+		
+		public override Stream GetAssetContents(string fileName)
+		{
+			return File.OpenRead(GetAssetPath(fileName));
+		}
+		
+		public override void AddAsset(string filename, Stream stream)
+		{
+			stream.Position = 0;
+			using (var t = new StreamReader (stream, Encoding.UTF8))
+			{
+				var o = t.ReadToEnd ();
+				File.WriteAllText (GetAssetPath (filename), o);
+			}
+			
+			stream.Flush ();
+			stream.Close ();
+		}
+		
+		public override SaveDataPack GetPackOfSameType(string path) => new SaveDataFilePersistentDataPath (path);
+		
+		public override bool DoesPackExist() => File.Exists (PackPath);
+		
+		public override bool DoesAssetExist(string filename) => File.Exists (GetAssetPath(filename));
+	}
+}
