@@ -1,3 +1,4 @@
+using System;
 using Defiance;
 using UnityEngine;
 
@@ -8,5 +9,18 @@ namespace Obnebex
 	/// </summary>
 	public class SaveSystemUtility
 	{
+		/// <summary>
+		/// Runs body while condition holds, at most maxIterations times. onLimitReached, if given, runs when the limit stops the loop.
+		/// </summary>
+		public static void While(Func<bool> condition, Action body, int maxIterations, Action onLimitReached)
+		{
+			for (var i = 0; condition (); i++) {
+				if (i == maxIterations) {
+					onLimitReached?.Invoke ();
+					return;
+				}
+				body ();
+			}
+		}
 	}
 }

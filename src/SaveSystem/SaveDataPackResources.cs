@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using UnityEngine;
+using utility = Obnebex.SaveSystemUtility;
 
 namespace Defiance.SaveSystem
 {

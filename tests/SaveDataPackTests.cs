@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Defiance.SaveSystem;
+using UnityEngine;
+using Xunit;
+
+namespace Defiance.Tests
+{
+	public class SaveDataPackTests
+	{
+		public static Stream Text(string text) => new MemoryStream (Encoding.UTF8.GetBytes (text));
+
+		public static string Read(Stream stream)
+		{
+			using (var reader = new StreamReader (stream))
+				return reader.ReadToEnd ();
+		}
+
+		[Fact]
+		public void FolderPackHoldsAssetsUnderThePersistentDataPath()
+		{
+			var pack = new SaveDataPackPersistentDataPath ("folder pack!");
+			Assert.Equal ("folderpack", pack.packName);
+
+			pack.CreatePack ();
+			pack.AddAsset ("reference-header.json", Text ("{}"));
+
+			Assert.True (pack.DoesPackExist ());
+			Assert.True (pack.DoesAssetExist ("reference-header.json"));
+			Assert.False (pack.DoesAssetExist ("other.json"));
+			Assert.Equal ("{}", File.ReadAllText (Application.persistentDataPath + "/folderpack/reference-header.json"));
+			Assert.Equal ("{}", Read (pack.GetAssetContents ("reference-header.json")));
+
+			pack.DeletePack ();
+			Assert.False (pack.DoesPackExist ());
+		}
+	}
+
+	[Collection (GlobalStateCollection.Name)]
+	public class SaveDataPackNameTests
+	{
+		[Fact]
+		public void PackNameIsSanitizedAndANameLeftEmptyBecomesUntitledWithError328()
+		{
+			Assert.Equal ("saves/slot_1-ab", new SaveDataPackPersistentDataPath ("saves/slot_1-a b!/").packName);
+
+			SaveDataPack pack = null;
+			var log = GlobalStateCollection.Logged (() => pack = new SaveDataPackPersistentDataPath ("?? !."));
+
+			Assert.Equal ("Untitled", pack.packName);
+			Assert.Contains ("Error 328", log);
+			Assert.Contains ("[FileIO]", log);
+		}
+	}
+}
