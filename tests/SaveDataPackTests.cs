@@ -35,6 +35,34 @@ namespace Defiance.Tests
 			pack.DeletePack ();
 			Assert.False (pack.DoesPackExist ());
 		}
+
+		private static SaveDataPack FolderPack(string name, params string[] assets)
+		{
+			var pack = new SaveDataPackPersistentDataPath (name);
+			pack.CreatePack ();
+			foreach (var asset in assets)
+				pack.AddAsset (asset, Text (name + " " + asset));
+			return pack;
+		}
+
+		[Theory]
+		[InlineData (true, new[] { "a.json", "a.json.meta" })]
+		[InlineData (false, new[] { "a.json" })]
+		public void RenamePackOntoAnExistingPackMergesWithSmartReplaceAndReplacesWholeWithout(bool isUsingSmartReplace, string[] expectedFiles)
+		{
+			var target = FolderPack ("rename-target-" + isUsingSmartReplace, "a.json.meta", "b.json");
+			var source = FolderPack ("rename-source-" + isUsingSmartReplace, "a.json");
+			var sourcePath = source.PackPath;
+			source.isUsingSmartReplace = isUsingSmartReplace;
+
+			Assert.True (source.RenamePack (target.packName));
+
+			Assert.False (Directory.Exists (sourcePath));
+			Assert.Equal (target.PackPath, source.PackPath);
+			Assert.Equal (expectedFiles, Directory.GetFiles (target.PackPath).Select (Path.GetFileName).OrderBy (x => x));
+			Assert.Equal ("rename-source-" + isUsingSmartReplace + " a.json", Read (target.GetAssetContents ("a.json")));
+			target.DeletePack ();
+		}
 	}
 
 	[Collection (GlobalStateCollection.Name)]

@@ -20,8 +20,9 @@ namespace Defiance.SaveSystem
 		public string				packName;
 		
 		/// <summary>
-		/// Whether the renaming of the the save pack is to be a full replacement.
-		/// The original save file is the filter and the new file is the completely replaced.
+		/// Whether renaming the save pack merges it into an existing pack of the new name (smart replace):
+		/// the original save pack is the filter: the existing pack's files that it lacks are deleted, and its own files overwrite or move in.
+		/// When false, an existing pack of the new name is replaced whole.
 		/// </summary>
 		public bool					isUsingSmartReplace;
 		
@@ -64,10 +65,10 @@ namespace Defiance.SaveSystem
 			bool val;
 			
 			if (isUsingSmartReplace) {
-				val = ReplacePackSimple (newPack);
+				val = ReplacePackSmart (newPack);
 			}
 			else {
-				val = ReplacePackSmart (newPack);
+				val = ReplacePackSimple (newPack);
 			}
 
 			packName = newPackName;
