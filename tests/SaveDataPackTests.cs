@@ -63,6 +63,30 @@ namespace Defiance.Tests
 			Assert.Equal ("rename-source-" + isUsingSmartReplace + " a.json", Read (target.GetAssetContents ("a.json")));
 			target.DeletePack ();
 		}
+
+		[Fact]
+		public void FilePackKeepsItsAssetsInOneFileAcrossInstancesAndRenames()
+		{
+			var pack = new SaveDataFilePersistentDataPath ("file-pack");
+			pack.CreatePack ();
+			Assert.False (new SaveDataFilePersistentDataPath ("file-pack").DoesAssetExist ("a.json"));
+
+			pack.AddAsset ("a.json", Text ("first"));
+			pack.AddAsset ("b.json", Text ("second"));
+
+			Assert.True (File.Exists (pack.PackPath));
+			var reopened = new SaveDataFilePersistentDataPath ("file-pack");
+			Assert.Equal ("first", Read (reopened.GetAssetContents ("a.json")));
+			Assert.Equal ("second", Read (reopened.GetAssetContents ("b.json")));
+			Assert.False (reopened.DoesAssetExist ("c.json"));
+
+			Assert.True (pack.RenamePack ("file-pack-renamed"));
+			Assert.False (reopened.DoesPackExist ());
+			var renamed = new SaveDataFilePersistentDataPath ("file-pack-renamed");
+			Assert.True (renamed.DoesAssetExist ("a.json"));
+			Assert.True (renamed.DoesAssetExist ("b.json"));
+			renamed.DeletePack ();
+		}
 	}
 
 	[Collection (GlobalStateCollection.Name)]

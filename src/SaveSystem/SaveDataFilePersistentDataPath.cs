@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 
 using UnityEngine;
+using Newtonsoft.Json;
 
 namespace Defiance.SaveSystem
 {
@@ -57,7 +58,7 @@ namespace Defiance.SaveSystem
 		
 		public override Stream GetAssetContents(string fileName)
 		{
-			return File.OpenRead(GetAssetPath(fileName));
+			return new MemoryStream(Encoding.UTF8.GetBytes(GetDataCache()[fileName]));
 		}
 		
 		public override void AddAsset(string filename, Stream stream)
@@ -66,7 +67,8 @@ namespace Defiance.SaveSystem
 			using (var t = new StreamReader (stream, Encoding.UTF8))
 			{
 				var o = t.ReadToEnd ();
-				File.WriteAllText (GetAssetPath (filename), o);
+				GetDataCache()[filename] = o;
+				File.WriteAllText (PackPath, JsonConvert.SerializeObject (dataCache));
 			}
 			
 			stream.Flush ();
@@ -77,6 +79,16 @@ namespace Defiance.SaveSystem
 		
 		public override bool DoesPackExist() => File.Exists (PackPath);
 		
-		public override bool DoesAssetExist(string filename) => File.Exists (GetAssetPath(filename));
+		public override bool DoesAssetExist(string filename) => GetDataCache().ContainsKey (filename);
+
+		/// <summary>
+		/// Gets the assets of this pack, read from the file at PackPath when this instance holds none yet.
+		/// </summary>
+		private Dictionary<string, string> GetDataCache()
+		{
+			if (dataCache.Count == 0 && DoesPackExist ())
+				dataCache = JsonConvert.DeserializeObject<Dictionary<string, string>> (File.ReadAllText (PackPath)) ?? dataCache;
+			return dataCache;
+		}
 	}
 }
