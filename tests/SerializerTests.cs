@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Text;
 using Defiance.SaveSystem;
 using Xunit;
@@ -62,6 +64,26 @@ namespace Defiance.Tests
 			Assert.Null (read);
 			Assert.Contains ("[Save]", log);
 			Assert.Contains ("deserializing the stream in order to get object type Defiance.SaveSystem.HeaderData", log);
+
+			var other = new SerializerBinary ().SerializeToStream (new NotSaveData ());
+			other.Position = 0;
+			log = GlobalStateCollection.Logged (() => read = new SerializerBinary ().DeserializeStreamToObject<HeaderData> (other));
+
+			Assert.Null (read);
+			Assert.Contains ("Defiance.Tests.NotSaveData", log);
+			Assert.Equal (0, NotSaveData.Made);
 		}
+	}
+
+	/// <summary>
+	/// A type that a header's data doesn't reach: a stream holding it is not read as a header.
+	/// </summary>
+	[Serializable]
+	public class NotSaveData
+	{
+		public static int Made;
+
+		[OnDeserialized]
+		private void Count(StreamingContext context) => Made++;
 	}
 }
