@@ -28,6 +28,9 @@ namespace Defiance.Tests
 				Assert.Equal ("{\"level\": 1}", File.ReadAllText (project + "/Assets/Resources/Data/levels/level.json"));
 				Assert.True (pack.DoesAssetExist ("level.json"));
 				Assert.Equal ("{\"level\": 1}", Read (pack.GetAssetContents ("level.json")));
+
+				Assert.True (pack.RenamePack ("renamed"));
+				Assert.Equal ("{\"level\": 1}", File.ReadAllText (project + "/Assets/Resources/Data/renamed/level.json"));
 			}
 			finally {
 				Application.isEditor = false;

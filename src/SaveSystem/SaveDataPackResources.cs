@@ -81,6 +81,7 @@ namespace Defiance.SaveSystem
 		
 		public override bool DoesPackExist() 
 		{
+			if (IsInEditor) return base.DoesPackExist ();			//in the editor, the pack is a folder that may not exist yet
 			return true;			//in builds, the Resources folder often puts it's contents into a .exe or something, so this is required.
 		}
 		
