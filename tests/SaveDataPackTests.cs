@@ -86,6 +86,7 @@ namespace Defiance.Tests
 			Assert.True (renamed.DoesAssetExist ("a.json"));
 			Assert.True (renamed.DoesAssetExist ("b.json"));
 			renamed.DeletePack ();
+			Assert.False (renamed.DoesAssetExist ("a.json"));
 		}
 	}
 

@@ -33,7 +33,11 @@ namespace Defiance.SaveSystem
 			return true;
 		}
 		
-		public override void DeletePack() => File.Delete(PackPath);
+		public override void DeletePack()
+		{
+			File.Delete(PackPath);
+			dataCache.Clear();
+		}
 		
 		protected override bool ReplacePackSimple(SaveDataPack to)
 		{
