@@ -9,24 +9,20 @@ namespace Defiance
 	{
 		public override T DeserializeStreamToObject<T>(Stream stream)
 		{
-			T value = default(T);
-
 			using (var reader = new StreamReader(stream)) {
-				using (JsonReader t = new JsonTextReader(reader)) {
-					value = GetSerializer().Deserialize<T>(t);
+				using (JsonReader jsonReader = new JsonTextReader(reader)) {
+					return GetSerializer().Deserialize<T>(jsonReader);
 				}
 			}
-
-			return value;
 		}
 
 		public override Stream SerializeToStream(object obj)
 		{
 			var outputStream = new MemoryStream ();
 			//MemoryStream was initially used to create this memory stream, but the binary method was getting errors regarding the stream being closed.
-			using (StreamWriter sw = new StreamWriter (outputStream, System.Text.Encoding.UTF8, 4096, leaveOpen: true)) {           //yikes, default 1024 bytes, this is what I am used to from Almost Yet, I'll increase it some.
-				using (JsonWriter t = GetJsonTextWriter (sw)) {
-					GetSerializer().Serialize(t, obj, typeof(Dictionary<string, object>));
+			using (StreamWriter writer = new StreamWriter (outputStream, System.Text.Encoding.UTF8, 4096, leaveOpen: true)) {           //yikes, default 1024 bytes, this is what I am used to from Almost Yet, I'll increase it some.
+				using (JsonWriter jsonWriter = GetJsonTextWriter (writer)) {
+					GetSerializer().Serialize(jsonWriter, obj, typeof(Dictionary<string, object>));
 				}
 			}
 
@@ -44,9 +40,9 @@ namespace Defiance
 			return serializer;
 		}
 
-		private JsonTextWriter GetJsonTextWriter(StreamWriter stream)
+		private JsonTextWriter GetJsonTextWriter(StreamWriter writer)
 		{
-			return new JsonTextWriter(stream)
+			return new JsonTextWriter(writer)
 			{
 				IndentChar = '\t',
 				Indentation = 1,

@@ -68,10 +68,9 @@ namespace Defiance.SaveSystem
 		public override void AddAsset(string filename, Stream stream)
 		{
 			stream.Position = 0;
-			using (var t = new StreamReader (stream, Encoding.UTF8))
+			using (var reader = new StreamReader (stream, Encoding.UTF8))
 			{
-				var o = t.ReadToEnd ();
-				GetDataCache()[filename] = o;
+				GetDataCache()[filename] = reader.ReadToEnd ();
 				File.WriteAllText (PackPath, JsonConvert.SerializeObject (dataCache));
 			}
 			

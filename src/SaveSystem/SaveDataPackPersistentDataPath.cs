@@ -72,9 +72,9 @@ namespace Defiance.SaveSystem
 					File.WriteAllText (newPath, string.Empty);
 					//Reason for this weirdness is that even with UTF-8 Without BOM, #include 的 were being converted by this function with \n's somehow to #include \n\n的. WriteAllText fixes this
 
-					using (var u = fileOriginal.OpenRead ())                   //after deleting this file, copy it using streams, then delete it
-						using (var t = File.OpenWrite (newPath)) {
-							u.CopyTo (t);
+					using (var source = fileOriginal.OpenRead ())                   //after deleting this file, copy it using streams, then delete it
+						using (var target = File.OpenWrite (newPath)) {
+							source.CopyTo (target);
 						}
 				}
 				else {
@@ -95,10 +95,9 @@ namespace Defiance.SaveSystem
 		public override void AddAsset(string filename, Stream stream)
 		{
 			stream.Position = 0;
-			using (var t = new StreamReader (stream, Encoding.UTF8))
+			using (var reader = new StreamReader (stream, Encoding.UTF8))
 			{
-				var o = t.ReadToEnd ();
-				File.WriteAllText (GetAssetPath (filename), o);
+				File.WriteAllText (GetAssetPath (filename), reader.ReadToEnd ());
 			}
 			
 			stream.Flush ();
