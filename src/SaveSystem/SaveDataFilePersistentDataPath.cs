@@ -78,7 +78,7 @@ namespace Defiance.SaveSystem
 			stream.Close ();
 		}
 		
-		public override SaveDataPack GetPackOfSameType(string path) => new SaveDataFilePersistentDataPath (path);
+		public override SaveDataPack GetPackOfSameType(string packName) => new SaveDataFilePersistentDataPath (packName);
 		
 		public override bool DoesPackExist() => File.Exists (PackPath);
 		

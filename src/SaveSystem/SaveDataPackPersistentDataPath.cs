@@ -104,7 +104,7 @@ namespace Defiance.SaveSystem
 			stream.Close ();
 		}
 
-		public override SaveDataPack GetPackOfSameType(string path) => new SaveDataPackPersistentDataPath (path);
+		public override SaveDataPack GetPackOfSameType(string packName) => new SaveDataPackPersistentDataPath (packName);
 		
 		public override bool DoesPackExist() => Directory.Exists (PackPath);
 	

@@ -77,7 +77,7 @@ namespace Defiance.SaveSystem
 			throw new InvalidOperationException ("Cannot add folder to Resources outside of the Editor.");
 		}
 		
-		public override SaveDataPack GetPackOfSameType(string path) => new SaveDataPackResources (path);
+		public override SaveDataPack GetPackOfSameType(string packName) => new SaveDataPackResources (packName);
 		
 		public override bool DoesPackExist() 
 		{
