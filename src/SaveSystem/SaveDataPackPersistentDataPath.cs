@@ -49,18 +49,17 @@ namespace Defiance.SaveSystem
 			var fileInfoOld = new DirectoryInfo (PackPath).GetFiles().ToList();
 			var fileInfoNew = new DirectoryInfo (to.PackPath).GetFiles().ToList();
 
-			foreach (var fileOriginal in fileInfoNew)
+			foreach (var fileNew in fileInfoNew)
 			{
-				var relevantName = fileOriginal.Name.Replace (".meta", "");                      //get rid of all of the meta files (unless there is a file that legitimately ends in meta at the end). Meta notifies Unity about stuff I think, so it doesn't need to be copied.
+				var relevantName = fileNew.Name.Replace (".meta", "");                      //get rid of all of the meta files (unless there is a file that legitimately ends in meta at the end). Meta notifies Unity about stuff I think, so it doesn't need to be copied.
 
 				var matchesOriginalName = fileInfoOld.Where (x => x.Name == relevantName).Count ();
-				var matchesOriginalMeta = fileInfoOld.Where (x => x.Name == fileOriginal.Name).Count ();				//matches original's meta file. Still might be a legitimate file, so this query is needed
 
 				//if "if the file exists in the old folder". I would invert the condition here, and then flip the condition in the below loop, but hey, I wrote it BEFORE creating this function, gimme a break Obnebex future person
 				if (matchesOriginalName == 0)
 				{
 					//when you do find a case where a file needs to be deleted, delete it and move on.
-					fileOriginal.Delete ();
+					fileNew.Delete ();
 					continue;
 				}
 			}
